@@ -1,4 +1,3 @@
-using System;
 using System.Reflection;
 using GALLAVEL.Localization;
 using TMPro;
@@ -9,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The engine's part in the tests: it builds objects, sets serialized fields as a scene would and
-/// starts the game anew.
+/// starts the game anew; Engine, shared with the example, sets the fields.
 /// </summary>
 static class Scene
 {
@@ -20,7 +19,7 @@ static class Scene
     {
         var gameObject = new GameObject("label");
         var label = gameObject.AddComponent<Text>();
-        Set(gameObject.AddComponent<TextLocalizer>(), "m_textCode", textCode);
+        Engine.Set(gameObject.AddComponent<TextLocalizer>(), "m_textCode", textCode);
         gameObject.SendMessage("Start");
         return label;
     }
@@ -33,8 +32,8 @@ static class Scene
         var gameObject = new GameObject("tmp label");
         var label = gameObject.AddComponent<TMP_Text>();
         var localizer = gameObject.AddComponent<TextMeshLocalizer>();
-        Set(localizer, "_textCode", textCode);
-        Set(localizer, "_originalFont", originalFont);
+        Engine.Set(localizer, "_textCode", textCode);
+        Engine.Set(localizer, "_originalFont", originalFont);
         gameObject.SendMessage("Start");
         return label;
     }
@@ -45,19 +44,5 @@ static class Scene
     public static void Restart()
     {
         typeof(RosettaStone).GetField("_currentCulture", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-    }
-
-    public static void Set(object target, string field, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-        throw new ArgumentException(field);
     }
 }

@@ -181,4 +181,30 @@ public class LocalizationTests
 
         Assert.Equal(table, SerializationAdapter.Deserialize(SerializationAdapter.Serialize(table)));
     }
+
+    [Fact]
+    public void CurrentCulture2HoldsTheCultureInForce()
+    {
+        PlayerPrefs.SetString("CULTURE", "");
+        Scene.Restart();
+        RosettaStone.CheckData();
+        Assert.Equal(RosettaStone.CurrentCulture, RosettaStone.CurrentCulture2.Value);
+
+        RosettaStone.ChangeCulture("fr");
+        RosettaStone.ChangeCulture("xx");
+        Assert.Equal(RosettaStone.CurrentCulture, RosettaStone.CurrentCulture2.Value);
+    }
+
+    [Fact]
+    public void FormattedListenersReceiveTheFormattedTextOnEveryCall()
+    {
+        var label = new GameObject("level").AddComponent<TMP_Text>();
+        label.SetFormattedLocalizedText("HELLO", "Level: {0}");
+        var received = new List<string>();
+        label.GetComponent<FormattedTextMeshLocalizer>().OnTextChanged.Register(received.Add);
+
+        RosettaStone.Refresh();
+        RosettaStone.ChangeCulture("fr");
+        Assert.Equal(new[] { "Level: Hello", "Level: Bonjour" }, received);
+    }
 }

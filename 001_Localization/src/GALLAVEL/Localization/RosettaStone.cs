@@ -113,9 +113,7 @@ namespace GALLAVEL.Localization
             PlayerPrefs.SetString("CULTURE", _currentCulture);
             ReloadTexts();
             Refresh();
-            // This receives the requested value, not the corrected _currentCulture, so a rejected
-            // culture is passed on unchanged.
-            _currentCulture2.ChangeReference(newCulture);
+            _currentCulture2.ChangeReference(CurrentCulture);
         }
 
         public static void Refresh()

@@ -46,7 +46,7 @@ namespace GALLAVEL.Localization
                 }
             }
             // Subscribers receive the formatted string, not the raw lookup result.
-            _textChangedEvent.Trigger(localizedText);
+            _textChangedEvent.Trigger(string.Format(_format, m_localizedText));
         }
 
         private string _format = "{0}";

@@ -56,7 +56,7 @@ namespace UnityEngine
             s_live.Remove(obj);
         }
 
-        internal static void Revive(Object obj)
+        internal static void Register(Object obj)
         {
             s_live.Add(obj);
         }
@@ -94,7 +94,7 @@ namespace UnityEngine
         {
             var copy = (Component)MemberwiseClone();
             copy.gameObject = gameObject;
-            Revive(copy);
+            Register(copy);
             return copy;
         }
     }
@@ -287,7 +287,7 @@ namespace UnityEngine
                 return new T[0];
             }
             return Directory.GetFiles(folder).OrderBy(f => f)
-                .Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/')))
+                .Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f))))
                 .Where(a => a != null).ToArray();
         }
 

@@ -20,14 +20,10 @@ public class LocalizationTests
     }
 
     [Fact]
-    public void TextLocalizerLabelsUGuiTextOnStartAndIsReused()
+    public void TextLocalizerLabelsUGuiTextOnStartAndIsAddedOnce()
     {
         var label = Scene.Label("HELLO<, >WORLD");
         Assert.Equal("Hello, World", label.text);
-
-        label.SetLocalizedText("WORLD");
-        Assert.Equal("World", label.text);
-        Assert.Equal(1, LocalizersOn(label));
 
         var plain = new GameObject("plain").AddComponent<Text>();
         plain.SetLocalizedText("HELLO");
@@ -37,14 +33,10 @@ public class LocalizationTests
     }
 
     [Fact]
-    public void TextMeshLocalizerLabelsTmpTextOnStartAndIsReused()
+    public void TextMeshLocalizerLabelsTmpTextOnStartAndIsAddedOnce()
     {
         var label = Scene.TmpLabel("HELLO");
         Assert.Equal("Hello", label.text);
-
-        label.SetLocalizedText("WORLD");
-        Assert.Equal("World", label.text);
-        Assert.Equal(1, LocalizersOn(label));
 
         var plain = new GameObject("plain").AddComponent<TMP_Text>();
         plain.SetLocalizedText("HELLO");

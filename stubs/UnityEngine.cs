@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public Object()
         {
-            s_live.Add(this);
+            Register(this);
         }
 
         public static Object[] FindObjectsOfType(Type type)

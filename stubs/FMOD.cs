@@ -32,6 +32,14 @@ namespace FMOD.Studio
                 Handle.Playing = false;
             }
         }
+
+        /// <summary>
+        /// Frees the instance: the runtime no longer holds it.
+        /// </summary>
+        public void release()
+        {
+            FMODUnity.RuntimeManager.s_instances.Remove(Handle);
+        }
     }
 }
 
@@ -41,7 +49,7 @@ namespace FMODUnity
 
     public static class RuntimeManager
     {
-        private static readonly List<EventInstance.State> s_instances = new List<EventInstance.State>();
+        internal static readonly List<EventInstance.State> s_instances = new List<EventInstance.State>();
 
         /// <summary>
         /// The event paths of the instances that play now, in the order they were created.

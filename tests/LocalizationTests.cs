@@ -114,6 +114,10 @@ public class LocalizationTests
 
         Assert.Equal("Bonjour", RosettaStone.Interpret("HELLO"));
         Assert.Equal("fr", RosettaStone.CurrentCulture);
+
+        Scene.Restart();
+        Assert.Contains("fr", RosettaStone.PossibleCultures);
+        Assert.Equal("Bonjour", RosettaStone.Interpret("HELLO"));
     }
 
     [Fact]
@@ -130,10 +134,15 @@ public class LocalizationTests
     {
         var original = Resources.Load<TMP_FontAsset>("Fonts/Default");
         var label = Scene.TmpLabel("HELLO", original);
+        var formatted = new GameObject("formatted").AddComponent<TMP_Text>();
+        formatted.font = original;
+        formatted.SetFormattedLocalizedText("HELLO", "{0}");
         Assert.Same(original, label.font);
+        Assert.Same(original, formatted.font);
 
         RosettaStone.ChangeCulture("zh");
         Assert.Same(Resources.Load<TMP_FontAsset>("Fonts/Chinese"), label.font);
+        Assert.Same(label.font, formatted.font);
 
         RosettaStone.ChangeCulture("fr");
         Assert.Same(original, label.font);

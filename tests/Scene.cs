@@ -44,5 +44,7 @@ static class Scene
     public static void Restart()
     {
         typeof(RosettaStone).GetField("_currentCulture", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(RosettaStone).GetField("s_supportedLanguage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(RosettaStone).GetField("_texts", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Collections.Generic.Dictionary<string, string>());
     }
 }

@@ -35,6 +35,7 @@ public class MusicManager
         if (_haveMusic)
         {
             _currentMusic.stop(STOP_MODE.IMMEDIATE);
+            _currentMusic.release();
         }
 
         _haveMusic = true;

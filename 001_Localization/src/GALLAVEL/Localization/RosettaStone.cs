@@ -277,6 +277,7 @@ namespace GALLAVEL.Localization
         /// </summary>
         public static int Count(string code)
 		{
+            CheckData();
             code = code.ToUpper();
 
 			int count = 0;
@@ -291,6 +292,7 @@ namespace GALLAVEL.Localization
 
         public static string GetText(string code)
         {
+            CheckData();
             // Keys are matched upper-cased, so tables must store upper-case keys.
             code = code.ToUpper();
             string s;
@@ -340,7 +342,7 @@ namespace GALLAVEL.Localization
             if (!refresh)
                 return;
 
-            if (s_supportedLanguage.Contains(_currentCulture))
+            if (_currentCulture == null || s_supportedLanguage.Contains(_currentCulture))
                 return;
 
             SetDeafultCulture();

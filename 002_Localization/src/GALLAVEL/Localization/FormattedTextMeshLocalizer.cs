@@ -38,6 +38,7 @@ namespace GALLAVEL.Localization
                 if (Attached != null)
                 {
                     Attached.text = localizedText;
+                    CheckFont();
                     _changed = true;
                 }
                 else

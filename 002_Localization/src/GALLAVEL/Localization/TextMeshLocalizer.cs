@@ -40,7 +40,8 @@ namespace GALLAVEL.Localization
 
         /// <summary>
         /// Font restored when the culture is not Chinese and used as the lookup key for the
-        /// substitute font.
+        /// substitute font. When unset, as for a localizer added at runtime, the label's font at
+        /// the first check is taken.
         /// </summary>
         [SerializeField]
         private TMP_FontAsset _originalFont;
@@ -85,6 +86,9 @@ namespace GALLAVEL.Localization
         /// </summary>
         public virtual void CheckFont()
         {
+            if (_originalFont == null)
+                _originalFont = Attached.font;
+
             if (RosettaStone.CurrentCulture != "zh")
             {
                 Attached.font = _originalFont;

@@ -16,16 +16,16 @@ public class InteractionCanvas : MonoBehaviour {
     private Dictionary<InteractionBehaviour, InteractionIndicator> _indicators = new Dictionary<InteractionBehaviour, InteractionIndicator>();   
 
     public void AddItem(InteractionBehaviour interaction) {
-        var gameObject = Instantiate(_interactionIndicator);
-        var interactionIndicator = gameObject.GetComponentInChildren<InteractionIndicator>();
+        var indicatorObject = Instantiate(_interactionIndicator);
+        var interactionIndicator = indicatorObject.GetComponentInChildren<InteractionIndicator>();
         interactionIndicator.SetInteraction(interaction);
 
         // Add throws on a duplicate key, so each interaction may be added only once until removed.
         _indicators.Add(interaction, interactionIndicator);
         // SetParent keeps world placement by default, hence the local resets below.
-        gameObject.transform.SetParent(interaction.transform);
-        gameObject.transform.localPosition = Vector3.zero;
-        gameObject.transform.localScale = Vector3.one;
+        indicatorObject.transform.SetParent(interaction.transform);
+        indicatorObject.transform.localPosition = Vector3.zero;
+        indicatorObject.transform.localScale = Vector3.one;
 
     }
 

@@ -207,10 +207,10 @@ namespace GALLAVEL.Localization
             var parts = textCode.Split('&');
             if (parts.Length > 1) {
                 textCode = parts[0];
-                var reedy = new List<string>(parts);
-                reedy.RemoveAt(0);
-                reedy.AddRange(textParams);
-                textParams = reedy.ToArray();
+                var parameters = new List<string>(parts);
+                parameters.RemoveAt(0);
+                parameters.AddRange(textParams);
+                textParams = parameters.ToArray();
             }
 
         	CheckData();
@@ -398,17 +398,17 @@ namespace GALLAVEL.Localization
 
         static void ApendFile(Dictionary<string, string> originalDict, string fileName)
         {
-            var additonnalQuests = ReadDictionary(fileName);
-            if (additonnalQuests == null)
+            var additionalTexts = ReadDictionary(fileName);
+            if (additionalTexts == null)
             {
                 return;
             }
 
-            foreach (var quest in additonnalQuests)
+            foreach (var text in additionalTexts)
             {
-                if (!originalDict.ContainsKey(quest.Key))
+                if (!originalDict.ContainsKey(text.Key))
                 {
-                    originalDict.Add(quest.Key, quest.Value);
+                    originalDict.Add(text.Key, text.Value);
                 }
             }
         }

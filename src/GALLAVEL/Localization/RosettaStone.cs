@@ -260,13 +260,11 @@ namespace GALLAVEL.Localization
                 }
             }
 
-            var returnStr = s.ToString();
-
             object[] interpratedParams = textParams.Select(p => Interpret(p)).ToArray();
 
             // A looked-up text with a stray brace or an index beyond the parameters makes
             // string.Format throw FormatException.
-            return string.Format(returnStr, interpratedParams);
+            return string.Format(s.ToString(), interpratedParams);
         }
         #endregion
 
